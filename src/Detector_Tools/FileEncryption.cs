@@ -415,7 +415,7 @@ namespace Detector_Tools
                     return -1;
                 }
 
-                PasswordDeriveBytes pdb = new PasswordDeriveBytes(Password, new System.Text.ASCIIEncoding().GetBytes("FILE_SALT_PLACEHOLDER"));
+                PasswordDeriveBytes pdb = new PasswordDeriveBytes(Password, Salt);
                 RijndaelManaged Sym = new System.Security.Cryptography.RijndaelManaged();
 
                 MemoryStream memStream = new System.IO.MemoryStream(cipherBytes);
@@ -435,7 +435,6 @@ namespace Detector_Tools
                 {
                     tempBuff = new byte[10000000];
                     nRead = Decypher.Read(tempBuff, 0, tempBuff.Length);
-                    Decypher.FlushFinalBlock();
                     if (nRead != 0)
                     {
                         tempStream.Write(tempBuff, 0, nRead);

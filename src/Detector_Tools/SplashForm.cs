@@ -116,6 +116,13 @@ namespace Detector_Tools
 		}
 		#endregion
 
+		#region Appearance
+		private Infragistics.Win.Appearance Appearance
+		{
+			set { this.BackgroundImage = value.ImageBackground; }
+		}
+		#endregion
+
 		#region MainForm
 		public SplashForm()
 		{
@@ -202,7 +209,11 @@ namespace Detector_Tools
             }
 		}
 
-	
+
+		private void SetLocation(string Message)
+		{
+			this.statusLabel.Text = Message;
+		}
 		#endregion
 
 		#region CloseFormInternal

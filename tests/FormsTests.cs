@@ -1,0 +1,35 @@
+using System.Threading;
+using Detector_Tools;
+using Xunit;
+
+namespace Tests
+{
+    public class FormsTests
+    {
+        [Fact]
+        public void SplashShowsItsStatusAndBackground()
+        {
+            SplashForm.ShowSplashScreen();
+            while (SplashForm.Splashy == null || !SplashForm.Splashy.Created)
+                Thread.Sleep(50);
+            SplashForm.Splashy.UpdateStatus("Looking for device...");
+
+            Assert.Equal("Looking for device...", SplashForm.Splashy.statusLabel.Text);
+            Assert.NotNull(SplashForm.Splashy.BackgroundImage);
+            SplashForm.CloseForm();
+        }
+
+        [Fact]
+        public void ErrorFormOpensWithItsTextsAndImages()
+        {
+            using (ErrorForm form = new ErrorForm())
+            {
+                form.Show();
+                Assert.Equal("&OK", form.okButton.Text);
+                Assert.NotNull(form.Icon);
+                Assert.NotNull(form.Controls["panel1"].BackgroundImage);
+                Assert.Contains("Sometimes pressing OK", form.Controls["dataTextEditor"].Text);
+            }
+        }
+    }
+}
