@@ -4,6 +4,8 @@ using System.IO;
 using Detector_Tools;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     public class LoggingTests
