@@ -13,5 +13,7 @@ build:
 test: build
 	$(X) mono $(XUNIT) tests/bin/Debug/net48/Tests.dll
 
+# The web services' stand-in answers at the settings' address while the program runs.
 run: build
-	$(X) mono $(BIN)/Detector_Tools.exe
+	mono stubs/WebServices/bin/Debug/net48/WebServices.exe stubs/WebServices/data & \
+	$(X) mono $(BIN)/Detector_Tools.exe; kill $$!
