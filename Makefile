@@ -11,9 +11,12 @@ build:
 	dotnet build tests/Tests.csproj
 
 test: build
-	$(X) mono $(XUNIT) tests/bin/Debug/net48/Tests.dll
+	$(X) mono $(XUNIT) tests/bin/Debug/net48/Tests.dll -noshadow
 
-# The web services' stand-in answers at the settings' address while the program runs.
+# The web services' stand-in answers at the settings' address while the program runs;
+# the stand-in device's state folders are under GARMEVIK_DEVICE_DIR.
+GARMEVIK_DEVICE_DIR ?= $(CURDIR)/stubs/native/devices
+export GARMEVIK_DEVICE_DIR
 run: build
 	mono stubs/WebServices/bin/Debug/net48/WebServices.exe stubs/WebServices/data & \
 	$(X) mono $(BIN)/Detector_Tools.exe; kill $$!

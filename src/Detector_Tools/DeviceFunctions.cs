@@ -85,7 +85,7 @@ namespace Detector_Tools
 					ErrorLogger.LogEx(e, ModuleName);
 					using (ErrorForm errorForm = new ErrorForm())
 					{
-						errorForm.deviceInfoLabel.Text = "The validation service could not be reached: " + e.Message;
+						errorForm.deviceInfoLabel.Text = "The validation status could not be checked: " + e.Message;
 						if (errorForm.ShowDialog() != DialogResult.OK)
 							return DialogResult.Cancel;
 					}

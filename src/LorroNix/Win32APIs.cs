@@ -195,28 +195,48 @@ namespace LorroNix
         {
             
             SYSTEMTIME ret = new SYSTEMTIME();
+            ret.wYear = (ushort)dt.Year;
+            ret.wMonth = (ushort)dt.Month;
+            ret.wDayOfWeek = (ushort)dt.DayOfWeek;
+            ret.wDay = (ushort)dt.Day;
+            ret.wHour = (ushort)dt.Hour;
+            ret.wMinute = (ushort)dt.Minute;
+            ret.wSecond = (ushort)dt.Second;
+            ret.wMilliseconds = (ushort)dt.Millisecond;
             return ret;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static DateTime ConvertArrayToDateTime(byte[] Buffer, int Offset)
         {
-            return new DateTime();
+            SYSTEMTIME st = ConvertArrayToSystemTime(Buffer, Offset);
+            return new DateTime(st.wYear, st.wMonth, st.wDay, st.wHour, st.wMinute, st.wSecond, st.wMilliseconds);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static byte[] ConvertDateTimeToArray (DateTime tDateTime)
         {
-            
-
-            return null;
+            SYSTEMTIME st = ConvertDateTimeToSystemTime(tDateTime);
+            ushort[] fields = { st.wYear, st.wMonth, st.wDayOfWeek, st.wDay, st.wHour, st.wMinute, st.wSecond, st.wMilliseconds };
+            byte[] Buffer = new byte[fields.Length * 2];
+            for (int i = 0; i < fields.Length; i++)
+                Array.Copy(BitConverter.GetBytes(fields[i]), 0, Buffer, i * 2, 2);
+            return Buffer;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static SYSTEMTIME ConvertArrayToSystemTime(byte[] Buffer, int Offset)
         {
-
-            return new SYSTEMTIME();
+            SYSTEMTIME st = new SYSTEMTIME();
+            st.wYear = BitConverter.ToUInt16(Buffer, Offset);
+            st.wMonth = BitConverter.ToUInt16(Buffer, Offset + 2);
+            st.wDayOfWeek = BitConverter.ToUInt16(Buffer, Offset + 4);
+            st.wDay = BitConverter.ToUInt16(Buffer, Offset + 6);
+            st.wHour = BitConverter.ToUInt16(Buffer, Offset + 8);
+            st.wMinute = BitConverter.ToUInt16(Buffer, Offset + 10);
+            st.wSecond = BitConverter.ToUInt16(Buffer, Offset + 12);
+            st.wMilliseconds = BitConverter.ToUInt16(Buffer, Offset + 14);
+            return st;
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -228,7 +248,7 @@ namespace LorroNix
 	public class DeviceException:ApplicationException
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public DeviceException(string strMessage):base(null)
+		public DeviceException(string strMessage):base(strMessage)
 		{
 
 		}
@@ -236,14 +256,15 @@ namespace LorroNix
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static DeviceException GenerateWithWinError(string strMessage)
 		{
-		    return null;
+		    int nError = Marshal.GetLastWin32Error();
+		    return new DeviceException(strMessage + " Win32 error " + nError + ": " + new System.ComponentModel.Win32Exception(nError).Message);
 
 		}
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static DeviceException GenerateError(string strMessage)
 	    {
-	        return null;
+	        return new DeviceException(strMessage);
 	    }
 	}
 }

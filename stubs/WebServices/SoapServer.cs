@@ -164,7 +164,8 @@ namespace WebServices
                     }
                 case "ValidateSerialNumber":
                     // A licence check: this stand-in never validates a serial number.
-                    return Values(op, "Not Validated,0," + Database(a["nDBType"])[1], "nDBType", int.Parse(a["nDBType"]));
+                    string name = File.ReadAllLines(DataFile("databases.csv")).Select(l => l.Split(',')).Where(f => f[0] == a["nDBType"]).Select(f => f[1]).FirstOrDefault();
+                    return Values(op, "Not Validated,0," + (name ?? "Unknown"), "nDBType", int.Parse(a["nDBType"]));
                 case "CheckForUpdates":
                     string newest = File.ReadAllText(DataFile("updates", a["strProgram"] + ".version")).Trim();
                     return Values(op, newest, "blCurrent", new Version(a["strVersion"]) >= new Version(newest));
