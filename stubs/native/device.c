@@ -3,9 +3,14 @@
  * response struct DeviceIO expects, and keeps its state in files of its folder
  * ($GARMEVIK_DEVICE_DIR/<device name>):
  *   serial.bin (8 bytes), serialdate.bin (16 bytes, a SYSTEMTIME), password.bin (16 bytes),
- *   files/ (the device's own file system).
- * A missing state file reads as zeros. It refuses a wrong password with INVALID_PASSWORD, a
- * packet whose checksum does not hold with BAD_CRC and an unknown opcode with BAD_COMMAND.
+ *   files/ (the device's own file system);
+ *   for data flash chips 0 and 1: dataflash<cs>.bin (528 pages of 528 bytes),
+ *   dataflashstatus<cs>.bin (1 byte), dataflashid<cs>.bin (4 bytes), secreg<cs>.bin (128 bytes);
+ *   lockout.bin (the processor's flash), eeprom.bin (4096 bytes), bootversion.bin (1 byte),
+ *   signature.bin (3 bytes).
+ * A missing state file reads as zeros, but flash and EEPROM read as erased (0xFF). It refuses a
+ * wrong password with INVALID_PASSWORD, a packet whose checksum does not hold with BAD_CRC, a
+ * chip select other than 0 or 1 with INVALID_CHIP_SELECT and an unknown opcode with BAD_COMMAND.
  */
 #include <errno.h>
 #include <sys/stat.h>
@@ -26,6 +31,12 @@ enum command {
     FILEIO_SEND_FILE = 0x01, FILEIO_RECEIVE_FILE = 0x02, FILEIO_DELETE_FILE = 0x03, FILEIO_DELETE_FOLDER = 0x04,
     FILEIO_CREATE_FILE = 0x05, FILEIO_CLOSE_FILE = 0x06, FILEIO_CREATE_FOLDER = 0x07, FILEIO_SEEK_FILE = 0x08,
     FILEIO_READ_FILE = 0x09, FILEIO_WRITE_FILE = 0x0A,
+    DATAFLASH_GET_STATUS = 0x0C, DATAFLASH_GET_ID = 0x0D, DATAFLASH_READ_PAGE = 0x0E, DATAFLASH_READ = 0x0F,
+    DATAFLASH_ERASE_PAGE = 0x10, DATAFLASH_ERASE_ALL = 0x11, DATAFLASH_READ_SECURITY_REGISTER = 0x12,
+    DATAFLASH_WRITE_SECURITY_REGISTER = 0x13, DATAFLASH_WRITE_PAGE = 0x14,
+    LOCKOUT_SET_ADDRESS = 0x18, LOCKOUT_PAGE_WRITE = 0x19, LOCKOUT_PAGE_ERASE = 0x1A, LOCKOUT_CHIP_ERASE = 0x1B,
+    LOCKOUT_EEPROM_READ = 0x1C, LOCKOUT_EEPROM_WRITE = 0x1D, LOCKOUT_EEPROM_ERASE = 0x1E, LOCKOUT_BOOT_VERSION = 0x1F,
+    LOCKOUT_SIGNATURE = 0x20, LOCKOUT_EXECUTE = 0x21, LOCKOUT_SYNC = 0x22,
     GET_SDK_VERSION = 0x15, DEVICE_UNLOCK = 0x23, DEVICE_LOCK = 0x24, DEVICE_GET_SERNUM = 0x25,
     DEVICE_SET_SERNUM = 0x26, DEVICE_REBOOT = 0x27
 };
@@ -39,6 +50,15 @@ enum command {
 #define MAX_OPEN_FILES 16
 #define SEND_CHUNK (64 * 1024)      /* the most file data the device sends in one packet */
 #define FILE_MAX_READ_SIZE (4 * 1024 * 1024 - 40)
+#define DATAFLASH_CHIPS 2
+#define DATAFLASH_PAGE_SIZE 528
+#define DATAFLASH_PAGES 528
+#define DATAFLASH_SIZE (DATAFLASH_PAGE_SIZE * DATAFLASH_PAGES)
+#define SECREG_READ_SIZE 128
+#define SECREG_WRITE_SIZE 64
+#define LOCKOUT_PAGE_SIZE 512
+#define LOCKOUT_FLASH_SIZE (256 * 1024)
+#define EEPROM_SIZE 4096
 
 #pragma pack(push, 1)
 struct header {
@@ -62,6 +82,7 @@ struct device {
     int unlocked;
     FILE *files[MAX_OPEN_FILES];        /* open handles: index + 1 */
     FILE *receiving;                    /* the file a FILEIO_SEND_FILE transfer writes */
+    uint32_t lockout_address;           /* set by LOCKOUT_SET_ADDRESS */
     unsigned char *out;                 /* queued responses */
     size_t out_length, out_position;
 };
@@ -108,6 +129,46 @@ static void respond(struct device *dev, const struct header *command, uint32_t e
     if (length > 0)
         memcpy(dev->out + dev->out_length + sizeof r, payload, length);
     dev->out_length += r.size;
+}
+
+/* Reads length bytes at offset of a memory kept in a state file; never written bytes are 0xFF. */
+static void read_memory(struct device *dev, const char *name, long offset, void *buffer, size_t length)
+{
+    char path[1200];
+    FILE *f;
+    memset(buffer, 0xFF, length);
+    state_path(dev, name, path, sizeof path);
+    if ((f = fopen(path, "rb")) != NULL) {
+        if (fseek(f, offset, SEEK_SET) == 0 && fread(buffer, 1, length, f) == 0) { /* past the end: erased */ }
+        fclose(f);
+    }
+}
+
+/* Writes length bytes at offset of a memory of size bytes kept in a state file. */
+static int write_memory(struct device *dev, const char *name, long size, long offset, const void *buffer, size_t length)
+{
+    char path[1200];
+    FILE *f;
+    int ok;
+    state_path(dev, name, path, sizeof path);
+    if ((f = fopen(path, "r+b")) == NULL) {
+        unsigned char erased[4096];
+        long i;
+        if ((f = fopen(path, "w+b")) == NULL)
+            return 0;
+        memset(erased, 0xFF, sizeof erased);
+        for (i = 0; i < size; i += (long)sizeof erased)
+            fwrite(erased, 1, size - i < (long)sizeof erased ? (size_t)(size - i) : sizeof erased, f);
+    }
+    ok = fseek(f, offset, SEEK_SET) == 0 && fwrite(buffer, 1, length, f) == length;
+    return fclose(f) == 0 && ok;
+}
+
+static int erase_memory(struct device *dev, const char *name)
+{
+    char path[1200];
+    state_path(dev, name, path, sizeof path);
+    return remove(path) == 0 || errno == ENOENT;
 }
 
 static int password_matches(struct device *dev, const unsigned char *password)
@@ -197,6 +258,198 @@ static void send_file_data(struct device *dev, const struct header *h, FILE *f, 
 static int packet_ok(const struct transfer *t, const unsigned char *payload, size_t room)
 {
     return t->payload_size <= room && adler32(payload, t->payload_size) == t->checksum;
+}
+
+static void dataflash_command(struct device *dev, const struct header *h, const unsigned char *body, size_t body_length)
+{
+    uint32_t cs, page, address, length;
+    char name[64];
+    if (body_length < 4) {
+        respond(dev, h, INVALID_PARAM, NULL, 0);
+        return;
+    }
+    memcpy(&cs, body, 4);
+    if (cs >= DATAFLASH_CHIPS) {
+        respond(dev, h, INVALID_CHIP_SELECT, NULL, 0);
+        return;
+    }
+    snprintf(name, sizeof name, "dataflash%u.bin", cs);
+    page = body_length >= 8 ? (memcpy(&page, body + 4, 4), page) : 0;
+
+    switch (h->type) {
+    case DATAFLASH_GET_STATUS: {
+        unsigned char status;
+        snprintf(name, sizeof name, "dataflashstatus%u.bin", cs);
+        read_state(dev, name, &status, 1);
+        respond(dev, h, SUCCESS, &status, 1);
+        break;
+    }
+    case DATAFLASH_GET_ID: {
+        unsigned char id[4];
+        snprintf(name, sizeof name, "dataflashid%u.bin", cs);
+        read_state(dev, name, id, sizeof id);
+        respond(dev, h, SUCCESS, id, sizeof id);
+        break;
+    }
+    case DATAFLASH_READ_SECURITY_REGISTER: {
+        unsigned char reg[SECREG_READ_SIZE];
+        snprintf(name, sizeof name, "secreg%u.bin", cs);
+        read_state(dev, name, reg, sizeof reg);
+        respond(dev, h, SUCCESS, reg, sizeof reg);
+        break;
+    }
+    case DATAFLASH_WRITE_SECURITY_REGISTER: {
+        uint32_t checksum;
+        if (body_length < 8 + SECREG_WRITE_SIZE) {
+            respond(dev, h, INVALID_PARAM, NULL, 0);
+            break;
+        }
+        memcpy(&checksum, body + 4, 4);
+        snprintf(name, sizeof name, "secreg%u.bin", cs);
+        if (adler32(body + 8, SECREG_WRITE_SIZE) != checksum) {
+            respond(dev, h, BAD_CRC, NULL, 0);
+        } else {
+            unsigned char reg[SECREG_READ_SIZE];
+            read_state(dev, name, reg, sizeof reg);
+            memcpy(reg, body + 8, SECREG_WRITE_SIZE);
+            respond(dev, h, write_state(dev, name, reg, sizeof reg) ? SUCCESS : SYSTEM_ERROR, NULL, 0);
+        }
+        break;
+    }
+    case DATAFLASH_READ_PAGE: {
+        unsigned char r[8 + DATAFLASH_PAGE_SIZE];
+        uint32_t size = DATAFLASH_PAGE_SIZE, checksum;
+        if (body_length < 8 || page >= DATAFLASH_PAGES) {
+            respond(dev, h, INVALID_PARAM, NULL, 0);
+            break;
+        }
+        read_memory(dev, name, (long)page * DATAFLASH_PAGE_SIZE, r + 8, DATAFLASH_PAGE_SIZE);
+        checksum = adler32(r + 8, DATAFLASH_PAGE_SIZE);
+        memcpy(r, &checksum, 4);
+        memcpy(r + 4, &size, 4);
+        respond(dev, h, SUCCESS, r, sizeof r);
+        break;
+    }
+    case DATAFLASH_READ: {
+        unsigned char *data;
+        FILE *f;
+        if (body_length < 12) {
+            respond(dev, h, INVALID_PARAM, NULL, 0);
+            break;
+        }
+        address = page;
+        memcpy(&length, body + 8, 4);
+        if (address > DATAFLASH_SIZE || length > DATAFLASH_SIZE - address) {
+            respond(dev, h, INVALID_PARAM, NULL, 0);
+            break;
+        }
+        data = malloc(length ? length : 1);
+        read_memory(dev, name, (long)address, data, length);
+        f = fmemopen(data, length ? length : 1, "rb");
+        send_file_data(dev, h, f, length, SEND_CHUNK);
+        fclose(f);
+        free(data);
+        break;
+    }
+    case DATAFLASH_WRITE_PAGE: {
+        uint32_t checksum, size;
+        if (body_length < 16 + DATAFLASH_PAGE_SIZE || page >= DATAFLASH_PAGES) {
+            respond(dev, h, INVALID_PARAM, NULL, 0);
+            break;
+        }
+        memcpy(&checksum, body + 8, 4);
+        memcpy(&size, body + 12, 4);
+        if (size > DATAFLASH_PAGE_SIZE || adler32(body + 16, size) != checksum)
+            respond(dev, h, BAD_CRC, NULL, 0);
+        else
+            respond(dev, h, write_memory(dev, name, DATAFLASH_SIZE, (long)page * DATAFLASH_PAGE_SIZE, body + 16, size) ? SUCCESS : SYSTEM_ERROR, NULL, 0);
+        break;
+    }
+    case DATAFLASH_ERASE_PAGE: {
+        unsigned char erased[DATAFLASH_PAGE_SIZE];
+        if (body_length < 8 || page >= DATAFLASH_PAGES) {
+            respond(dev, h, INVALID_PARAM, NULL, 0);
+            break;
+        }
+        memset(erased, 0xFF, sizeof erased);
+        respond(dev, h, write_memory(dev, name, DATAFLASH_SIZE, (long)page * DATAFLASH_PAGE_SIZE, erased, sizeof erased) ? SUCCESS : SYSTEM_ERROR, NULL, 0);
+        break;
+    }
+    case DATAFLASH_ERASE_ALL:
+        respond(dev, h, erase_memory(dev, name) ? SUCCESS : SYSTEM_ERROR, NULL, 0);
+        break;
+    }
+}
+
+static void lockout_command(struct device *dev, const struct header *h, const unsigned char *body, size_t body_length)
+{
+    switch (h->type) {
+    case LOCKOUT_SET_ADDRESS:
+        if (body_length < 4) {
+            respond(dev, h, INVALID_PARAM, NULL, 0);
+        } else {
+            memcpy(&dev->lockout_address, body, 4);
+            respond(dev, h, dev->lockout_address < LOCKOUT_FLASH_SIZE ? SUCCESS : INVALID_PARAM, NULL, 0);
+        }
+        break;
+    case LOCKOUT_PAGE_WRITE: {
+        uint32_t size, checksum;
+        if (body_length < 8 + LOCKOUT_PAGE_SIZE) {
+            respond(dev, h, INVALID_PARAM, NULL, 0);
+            break;
+        }
+        memcpy(&size, body, 4);
+        memcpy(&checksum, body + 4, 4);
+        if (size > LOCKOUT_PAGE_SIZE || adler32(body + 8, size) != checksum)
+            respond(dev, h, BAD_CRC, NULL, 0);
+        else if (dev->lockout_address + size > LOCKOUT_FLASH_SIZE)
+            respond(dev, h, INVALID_PARAM, NULL, 0);
+        else
+            respond(dev, h, write_memory(dev, "lockout.bin", LOCKOUT_FLASH_SIZE, dev->lockout_address, body + 8, size) ? SUCCESS : SYSTEM_ERROR, NULL, 0);
+        break;
+    }
+    case LOCKOUT_PAGE_ERASE: {
+        unsigned char erased[LOCKOUT_PAGE_SIZE];
+        long page = dev->lockout_address / LOCKOUT_PAGE_SIZE * LOCKOUT_PAGE_SIZE;
+        memset(erased, 0xFF, sizeof erased);
+        respond(dev, h, write_memory(dev, "lockout.bin", LOCKOUT_FLASH_SIZE, page, erased, sizeof erased) ? SUCCESS : SYSTEM_ERROR, NULL, 0);
+        break;
+    }
+    case LOCKOUT_CHIP_ERASE:
+        respond(dev, h, erase_memory(dev, "lockout.bin") ? SUCCESS : SYSTEM_ERROR, NULL, 0);
+        break;
+    case LOCKOUT_EEPROM_READ: {
+        unsigned char value;
+        read_memory(dev, "eeprom.bin", dev->lockout_address % EEPROM_SIZE, &value, 1);
+        respond(dev, h, SUCCESS, &value, 1);
+        break;
+    }
+    case LOCKOUT_EEPROM_WRITE:
+        if (body_length < 1)
+            respond(dev, h, INVALID_PARAM, NULL, 0);
+        else
+            respond(dev, h, write_memory(dev, "eeprom.bin", EEPROM_SIZE, dev->lockout_address % EEPROM_SIZE, body, 1) ? SUCCESS : SYSTEM_ERROR, NULL, 0);
+        break;
+    case LOCKOUT_EEPROM_ERASE:
+        respond(dev, h, erase_memory(dev, "eeprom.bin") ? SUCCESS : SYSTEM_ERROR, NULL, 0);
+        break;
+    case LOCKOUT_BOOT_VERSION: {
+        unsigned char version;
+        read_state(dev, "bootversion.bin", &version, 1);
+        respond(dev, h, SUCCESS, &version, 1);
+        break;
+    }
+    case LOCKOUT_SIGNATURE: {
+        unsigned char signature[3];
+        read_state(dev, "signature.bin", signature, sizeof signature);
+        respond(dev, h, SUCCESS, signature, sizeof signature);
+        break;
+    }
+    case LOCKOUT_EXECUTE:
+    case LOCKOUT_SYNC:
+        respond(dev, h, SUCCESS, NULL, 0);
+        break;
+    }
 }
 
 struct device *device_open(const char *dir)
@@ -394,6 +647,30 @@ void device_command(struct device *dev, const unsigned char *command, size_t len
             respond(dev, &h, (h.type == FILEIO_DELETE_FILE ? unlink(path) : rmdir(path)) == 0 ? SUCCESS : COMMAND_FAILED, NULL, 0);
         break;
     }
+    case DATAFLASH_GET_STATUS:
+    case DATAFLASH_GET_ID:
+    case DATAFLASH_READ_PAGE:
+    case DATAFLASH_READ:
+    case DATAFLASH_ERASE_PAGE:
+    case DATAFLASH_ERASE_ALL:
+    case DATAFLASH_READ_SECURITY_REGISTER:
+    case DATAFLASH_WRITE_SECURITY_REGISTER:
+    case DATAFLASH_WRITE_PAGE:
+        dataflash_command(dev, &h, body, body_length);
+        break;
+    case LOCKOUT_SET_ADDRESS:
+    case LOCKOUT_PAGE_WRITE:
+    case LOCKOUT_PAGE_ERASE:
+    case LOCKOUT_CHIP_ERASE:
+    case LOCKOUT_EEPROM_READ:
+    case LOCKOUT_EEPROM_WRITE:
+    case LOCKOUT_EEPROM_ERASE:
+    case LOCKOUT_BOOT_VERSION:
+    case LOCKOUT_SIGNATURE:
+    case LOCKOUT_EXECUTE:
+    case LOCKOUT_SYNC:
+        lockout_command(dev, &h, body, body_length);
+        break;
     default:
         respond(dev, &h, BAD_COMMAND, NULL, 0);
         break;
