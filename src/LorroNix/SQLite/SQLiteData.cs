@@ -50,6 +50,11 @@ namespace LorroNix.SQLite
         /// have exactly thirteen columns in that order.
         /// </summary>
         private const string INSERT_INTO_ALERTS = "Insert Into {0} values(?,?,?,?,?,?,?,?,?,?,?,?,?);";
+
+        private const string INSERT_DB_VERSION = "Insert Into DBVersion (serial_number, db_type, db_version) values(?,?,?);";
+        private const string UPDATE_DB_VERSION = "Update DBVersion Set db_version = ? Where serial_number = ? And db_type = ?;";
+        private const string SELECT_DB_VERSION = "Select db_version From DBVersion Where serial_number = ?;";
+        private const string SELECT_DB_TYPE = "Select db_type From DBVersion Where serial_number = ?;";
         
         #endregion
 
@@ -65,6 +70,14 @@ namespace LorroNix.SQLite
         /// </summary>
         private SQLiteCommand m_cCommand;
 
+        /// <summary>
+        /// The path of the SQLite file, and of its encrypted copy with ENCRYPTED_EXTENSION added.
+        /// </summary>
+        private String m_strPath;
+        private const string ENCRYPTED_EXTENSION = ".enc";
+        private const string PROTECT_PASSWORD = "SQLiteData";
+        private const string ModuleName = "SQLiteData";
+
         #endregion
 
         /// <summary>
@@ -74,6 +87,42 @@ namespace LorroNix.SQLite
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SQLiteData(String strPath)
         {
+            m_strPath = strPath;
+            Open();
+        }
+
+        /// <summary>
+        /// Opens the connection to the SQLite file and makes sure its tables exist.
+        /// </summary>
+        private void Open()
+        {
+            m_cSQLiteConn = new SQLiteConnection("Data Source=" + m_strPath);
+            m_cSQLiteConn.Open();
+            using (System.IO.StreamReader schema = new System.IO.StreamReader(typeof(SQLiteData).Assembly.GetManifestResourceStream("LorroNix.SQLite.Schema.sql")))
+            {
+                Command(schema.ReadToEnd()).ExecuteNonQuery();
+            }
+        }
+
+        private static string AlertsTable(bool blUser)
+        {
+            return blUser ? USER_ALERTS : DEFENDER_ALERTS;
+        }
+
+        /// <summary>
+        /// A command for the statement with its values bound to its ? parameters in order.
+        /// </summary>
+        private SQLiteCommand Command(String strStatement, params object[] values)
+        {
+            m_cCommand = new SQLiteCommand(strStatement, m_cSQLiteConn);
+            foreach (object value in values)
+                m_cCommand.Parameters.Add(new SQLiteParameter(null, value));
+            return m_cCommand;
+        }
+
+        private static void HandleException(Exception e)
+        {
+            System.Diagnostics.Trace.WriteLine(ModuleName + ": " + e.Message, "Error");
         }
 
         #region Alert Calls
@@ -84,7 +133,15 @@ namespace LorroNix.SQLite
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SQLiteDataReader SelectAllAlerts(bool blUser)
         {
-            return null;
+            try
+            {
+                return Command(String.Format(SELECT_ALERTS, AlertsTable(blUser))).ExecuteReader();
+            }
+            catch (Exception e)
+            {
+                HandleException(e);
+                return null;
+            }
         }
 
         /// <summary>
@@ -94,7 +151,15 @@ namespace LorroNix.SQLite
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int DeleteAllAlerts(bool blUser)
         {
-            return 0;
+            try
+            {
+                return Command(String.Format(DELETE_ALL_ALERTS, AlertsTable(blUser))).ExecuteNonQuery();
+            }
+            catch (Exception e)
+            {
+                HandleException(e);
+                return 0;
+            }
         }
 
         /// <summary>
@@ -104,7 +169,15 @@ namespace LorroNix.SQLite
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int DeleteAlertsByType(int nType, bool blUser)
         {
-            return 0;
+            try
+            {
+                return Command(String.Format(DELETE_TYPE_ALERTS, AlertsTable(blUser)), nType).ExecuteNonQuery();
+            }
+            catch (Exception e)
+            {
+                HandleException(e);
+                return 0;
+            }
         }
 
         /// <summary>
@@ -115,7 +188,27 @@ namespace LorroNix.SQLite
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int BulkInsertAlerts(String[] stringRecords, bool blUser)
         {
-            return 0;
+            int nRows = 0;
+            int nColumns = ALERTS_COLUMNS.Split(',').Length;
+            SQLiteTransaction cTransaction = m_cSQLiteConn.BeginTransaction();
+            try
+            {
+                foreach (String strRecord in stringRecords)
+                {
+                    String[] values = strRecord.Split(',');
+                    if (values.Length != nColumns)
+                        throw new ArgumentException("An alert record needs " + nColumns + " values: " + strRecord);
+                    nRows += Command(String.Format(INSERT_INTO_ALERTS, AlertsTable(blUser)), values).ExecuteNonQuery();
+                }
+                cTransaction.Commit();
+                return nRows;
+            }
+            catch (Exception e)
+            {
+                cTransaction.Rollback();
+                HandleException(e);
+                return 0;
+            }
         }
         #endregion
         /// <summary>
@@ -129,7 +222,15 @@ namespace LorroNix.SQLite
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int SetDBVersionTable(String strSerialNumber, String strDBVersion, int nDBType)
         {
-            return 0;
+            try
+            {
+                return Command(INSERT_DB_VERSION, strSerialNumber, nDBType, strDBVersion).ExecuteNonQuery();
+            }
+            catch (Exception e)
+            {
+                HandleException(e);
+                return 0;
+            }
         }
 
         /// <summary>
@@ -142,7 +243,15 @@ namespace LorroNix.SQLite
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int UpdateDBVersion(String strSerialNumber, String strDBVersion, int nDBType)
         {
-            return 0;
+            try
+            {
+                return Command(UPDATE_DB_VERSION, strDBVersion, strSerialNumber, nDBType).ExecuteNonQuery();
+            }
+            catch (Exception e)
+            {
+                HandleException(e);
+                return 0;
+            }
         }
 
         /// <summary>
@@ -153,7 +262,15 @@ namespace LorroNix.SQLite
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SQLiteDataReader GetDBVersion(String strSerialNumber)
         {
-            return null;
+            try
+            {
+                return Command(SELECT_DB_VERSION, strSerialNumber).ExecuteReader();
+            }
+            catch (Exception e)
+            {
+                HandleException(e);
+                return null;
+            }
         }
 
         /// <summary>
@@ -164,7 +281,15 @@ namespace LorroNix.SQLite
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SQLiteDataReader GetDBType(String strSerialNumber)
         {
-            return null;
+            try
+            {
+                return Command(SELECT_DB_TYPE, strSerialNumber).ExecuteReader();
+            }
+            catch (Exception e)
+            {
+                HandleException(e);
+                return null;
+            }
         }
 
         /// <summary>
@@ -174,6 +299,28 @@ namespace LorroNix.SQLite
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ProtectSQLiteFile(Boolean blDecrypt)
         {
+            Detector_Tools.FileEncryption cEncryption = new Detector_Tools.FileEncryption();
+            String strEncrypted = m_strPath + ENCRYPTED_EXTENSION;
+            try
+            {
+                if (!blDecrypt)
+                {
+                    cEncryption.Encrypt(m_strPath, strEncrypted, PROTECT_PASSWORD);
+                    return;
+                }
+                if (!System.IO.File.Exists(strEncrypted))
+                    throw new System.IO.FileNotFoundException("No encrypted copy of the database.", strEncrypted);
+                Close();
+                byte[] data = new byte[new System.IO.FileInfo(strEncrypted).Length];
+                int nLength = cEncryption.Decrypt(strEncrypted, ref data, data.Length, PROTECT_PASSWORD);
+                if (nLength > 0)
+                    System.IO.File.WriteAllBytes(m_strPath, data);
+                Open();
+            }
+            catch (Exception e)
+            {
+                HandleException(e);
+            }
         }
 
         /// <summary>
@@ -183,6 +330,9 @@ namespace LorroNix.SQLite
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Close()
         {
+            if (m_cCommand != null)
+                m_cCommand.Dispose();
+            m_cSQLiteConn.Close();
         }
 
     }
