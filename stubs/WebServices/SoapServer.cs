@@ -123,15 +123,10 @@ namespace WebServices
             return path;
         }
 
-        /// <summary>The line of databases.csv (type,name,date) for a database type.</summary>
+        /// <summary>The line of databases.csv (type,name,date) for a database type; null when none.</summary>
         private string[] Database(string type)
         {
-            foreach (string line in File.ReadAllLines(DataFile("databases.csv")))
-            {
-                string[] fields = line.Split(',');
-                if (fields[0] == type) return fields;
-            }
-            throw new ArgumentException("No database of type " + type);
+            return File.ReadAllLines(DataFile("databases.csv")).Select(l => l.Split(',')).FirstOrDefault(f => f[0] == type);
         }
 
         private List<KeyValuePair<string, object>> Answer(string op, Dictionary<string, string> a)
@@ -150,7 +145,7 @@ namespace WebServices
                 case "GetAssembledSoftwareFile":
                     return Values(op, "Success", "byteFile", File.ReadAllBytes(DataFile("assembled", a["strDeviceName"] + ".bin")));
                 case "GetDatabaseFile":
-                    string[] db = Database(a["nDBValidationType"]);
+                    string[] db = Database(a["nDBValidationType"]) ?? throw new ArgumentException("No database of type " + a["nDBValidationType"]);
                     return Values(op, "Success", "byteEncFile", File.ReadAllBytes(DataFile("databases", db[0] + ".bin")), "strEncCurrentDBDate", db[2]);
                 case "GetDatabaseRMQFile":
                     return Values(op, "Success", "byteEncFile", File.ReadAllBytes(DataFile("rmq", a["nDBType"] + ".bin")));
@@ -164,8 +159,8 @@ namespace WebServices
                     }
                 case "ValidateSerialNumber":
                     // A licence check: this stand-in never validates a serial number.
-                    string name = File.ReadAllLines(DataFile("databases.csv")).Select(l => l.Split(',')).Where(f => f[0] == a["nDBType"]).Select(f => f[1]).FirstOrDefault();
-                    return Values(op, "Not Validated,0," + (name ?? "Unknown"), "nDBType", int.Parse(a["nDBType"]));
+                    string[] validated = Database(a["nDBType"]);
+                    return Values(op, "Not Validated,0," + (validated == null ? "Unknown" : validated[1]), "nDBType", int.Parse(a["nDBType"]));
                 case "CheckForUpdates":
                     string newest = File.ReadAllText(DataFile("updates", a["strProgram"] + ".version")).Trim();
                     return Values(op, newest, "blCurrent", new Version(a["strVersion"]) >= new Version(newest));

@@ -92,16 +92,22 @@ static void state_path(struct device *dev, const char *name, char *path, size_t 
     snprintf(path, size, "%s/%s", dev->dir, name);
 }
 
-static void read_state(struct device *dev, const char *name, void *buffer, size_t length)
+/* Reads length bytes at offset of a state file; bytes it does not hold read as fill. */
+static void read_filled(struct device *dev, const char *name, long offset, void *buffer, size_t length, int fill)
 {
     char path[1200];
     FILE *f;
-    memset(buffer, 0, length);
+    memset(buffer, fill, length);
     state_path(dev, name, path, sizeof path);
     if ((f = fopen(path, "rb")) != NULL) {
-        if (fread(buffer, 1, length, f) == 0) { /* a short or empty file leaves zeros */ }
+        if (fseek(f, offset, SEEK_SET) == 0 && fread(buffer, 1, length, f) == 0) { /* past the end: fill */ }
         fclose(f);
     }
+}
+
+static void read_state(struct device *dev, const char *name, void *buffer, size_t length)
+{
+    read_filled(dev, name, 0, buffer, length, 0);
 }
 
 static int write_state(struct device *dev, const char *name, const void *buffer, size_t length)
@@ -134,14 +140,7 @@ static void respond(struct device *dev, const struct header *command, uint32_t e
 /* Reads length bytes at offset of a memory kept in a state file; never written bytes are 0xFF. */
 static void read_memory(struct device *dev, const char *name, long offset, void *buffer, size_t length)
 {
-    char path[1200];
-    FILE *f;
-    memset(buffer, 0xFF, length);
-    state_path(dev, name, path, sizeof path);
-    if ((f = fopen(path, "rb")) != NULL) {
-        if (fseek(f, offset, SEEK_SET) == 0 && fread(buffer, 1, length, f) == 0) { /* past the end: erased */ }
-        fclose(f);
-    }
+    read_filled(dev, name, offset, buffer, length, 0xFF);
 }
 
 /* Writes length bytes at offset of a memory of size bytes kept in a state file. */
