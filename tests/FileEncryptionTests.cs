@@ -60,6 +60,23 @@ namespace Tests
         }
 
         [Fact]
+        public void BinaryFileComesBackThroughDecryptFile()
+        {
+            string cipher = Path.Combine(dir, "c.bin");
+            byte[] data = Enumerable.Range(0, 1000).Select(i => (byte)(i < 998 ? i % 251 + 1 : 0)).ToArray();
+            using (var csp = new System.Security.Cryptography.RijndaelManaged())
+            {
+                var pdb = new System.Security.Cryptography.PasswordDeriveBytes("pw", Encoding.ASCII.GetBytes("FILE_SALT_PLACEHOLDER"));
+                byte[] key = pdb.GetBytes(csp.KeySize / 8), iv = pdb.GetBytes(csp.BlockSize / 8);
+                File.WriteAllBytes(cipher, csp.CreateEncryptor(key, iv).TransformFinalBlock(data, 0, data.Length));
+            }
+
+            byte[] buffer = new byte[2048];
+            Assert.Equal(data.Length, enc.DecryptFile(cipher, ref buffer, "pw"));
+            Assert.Equal(data, buffer);
+        }
+
+        [Fact]
         public void MissingFileAndWrongPasswordAreHandled()
         {
             string missing = Path.Combine(dir, "none.bin");

@@ -579,7 +579,7 @@ namespace Detector_Tools
 
 					PasswordDeriveBytes pdb = new PasswordDeriveBytes(Password, Salt);
 					byte[] key = pdb.GetBytes(Csp.KeySize/8);  // 32 bytes for the key
-					byte[] IV = pdb.GetBytes((8)); // 8 bytes for the IV
+					byte[] IV = pdb.GetBytes(Csp.BlockSize/8); // 16 bytes for the IV
 
 
 					System.Security.Cryptography.CryptoStream cStr = 
