@@ -39,16 +39,19 @@ namespace Detector_Tools
 			}
 			SplashForm.CloseForm();
 
-			if (!blFound)
+			while (!blFound)
 			{
-				ErrorForm errorForm = new ErrorForm();
-				errorForm.deviceInfoLabel.Text = "No GarmeVik device answered. Connect the device and start Detector Tools again.";
-				Application.Run(errorForm);
-				return;
+				using (ErrorForm errorForm = new ErrorForm())
+				{
+					errorForm.deviceInfoLabel.Text = "No GarmeVik device answered. Connect the device and press OK to look for it again, or Cancel to quit.";
+					if (errorForm.ShowDialog() != DialogResult.OK)
+						return;
+				}
+				blFound = device.InitializeConnection(AllowableDeviceNames) && device.Device_GetSerialNumber(ref serialNumber, ref serialNumberDate);
 			}
 
 			string strSerialNum = Encoding.ASCII.GetString(serialNumber).TrimEnd('\0');
-			Application.Run(new ValidationForm(device.FindDeviceName(AllowableDeviceNames), strSerialNum, Properties.Settings.Default.LastDeviceType));
+			new ValidationForm(device.FindDeviceName(AllowableDeviceNames), strSerialNum, Properties.Settings.Default.LastDeviceType).ShowDialog();
 		}
 	}
 }
