@@ -74,6 +74,10 @@ namespace Tests
             byte[] buffer = new byte[2048];
             Assert.Equal(data.Length, enc.DecryptFile(cipher, ref buffer, "pw"));
             Assert.Equal(data, buffer);
+
+            byte[] small = new byte[16];
+            Assert.Equal(data.Length, enc.DecryptFile(cipher, ref small, "pw"));
+            Assert.Equal(data, small);
         }
 
         [Fact]
@@ -90,6 +94,11 @@ namespace Tests
             string cipher = Path.Combine(dir, "c.bin");
             enc.Encrypt(new byte[] { 1, 2, 3 }, cipher, "pw");
             Assert.Equal(0, enc.Decrypt(cipher, ref buffer, 10, "other"));
+            Stopwatch watch = Stopwatch.StartNew();
+            Assert.Equal(StringCompressor.StringCompressor.Compress("0"), enc.Decrypt(cipher, "other", true));
+            enc.Decrypt(cipher, Path.Combine(dir, "out.txt"), "other");
+            Assert.False(File.Exists(Path.Combine(dir, "out.txt")));
+            Assert.True(watch.ElapsedMilliseconds < 1000, "a failed decryption is not retried");
         }
     }
 }

@@ -373,7 +373,7 @@ namespace Detector_Tools
                     }
                     catch (Exception ex)
                     {
-                        // do nothing.
+                        throw;
                     }
                 }
                
@@ -517,7 +517,7 @@ namespace Detector_Tools
 				}
                     catch (Exception e)
                     {
-                        // do nothing.
+                        throw;
                     }
 				}
 				
@@ -571,7 +571,7 @@ namespace Detector_Tools
 						throw new Exception("File.Decrypt: Unable to open " + file);
 					System.Security.Cryptography.Rijndael Csp = System.Security.Cryptography.Rijndael.Create();
 
-					byte[] buf = new byte[buff.Length];
+					byte[] buf = new byte[fs.Length];
 					long size = fs.Length; // bytes to decrypt
 					int n = 0;   // number of bytes decrypted
 
