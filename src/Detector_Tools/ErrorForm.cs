@@ -122,12 +122,12 @@ namespace Detector_Tools
             this.BackColor = System.Drawing.Color.White;
             this.ClientSize = new System.Drawing.Size(459, 538);
             this.ControlBox = false;
-            this.Controls.Add(this.panel1);
             this.Controls.Add(this.deviceInfoLabel);
             this.Controls.Add(this.okButton);
             this.Controls.Add(this.cancelButton);
             this.Controls.Add(this.titleTextEditor);
             this.Controls.Add(this.dataTextEditor);
+            this.Controls.Add(this.panel1);
             this.DoubleBuffered = true;
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.Icon = global::Detector_Tools.Properties.Resources.detectorToolsApp;

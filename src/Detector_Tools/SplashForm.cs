@@ -142,7 +142,7 @@ namespace Detector_Tools
 				return;
 			pThread = new Thread(new ThreadStart(SplashForm.ShowForm));
 			pThread.IsBackground = true;
-			pThread.SetApartmentState(ApartmentState.MTA);
+			pThread.SetApartmentState(ApartmentState.STA);
 			pThread.Start();
 		}
 		#endregion
@@ -165,6 +165,9 @@ namespace Detector_Tools
 		{
             try
             {
+                // Wait for the splash thread to create the form's window before asking it to close.
+                while (pThread != null && pThread.IsAlive && (pSplashForm == null || !pSplashForm.Created))
+                    Thread.Sleep(50);
                 if (pSplashForm != null)
                 {
                     pSplashForm.Invoke(new MethodInvoker(pSplashForm.CloseFormInternal));
