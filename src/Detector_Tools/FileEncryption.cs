@@ -366,15 +366,8 @@ namespace Detector_Tools
                 for (int i = 0; i < 100; i ++)
                 {
                     System.Threading.Thread.Sleep(20);
-                    try
-                    {
-                        Decypher.Read(clearBytes, 0, cipherBytes.Length);
-                        i = 100;
-                    }
-                    catch (Exception ex)
-                    {
-                        throw;
-                    }
+                    Decypher.Read(clearBytes, 0, cipherBytes.Length);
+                    i = 100;
                 }
                
 
@@ -424,11 +417,10 @@ namespace Detector_Tools
                 CryptoStream Decypher = new System.Security.Cryptography.CryptoStream(memStream, Sym.CreateDecryptor(pdb.GetBytes(Sym.KeySize / 8), pdb.GetBytes(Sym.BlockSize / 8)), System.Security.Cryptography.CryptoStreamMode.Read);
 
 
-                byte[] tempBytes = new byte[0];
+                byte[] tempBytes;
 
                 byte[] tempBuff;
-                int nRead = 10000;
-                int nP = 0;
+                int nRead;
                 MemoryStream tempStream = new MemoryStream();
 
                 do
@@ -438,7 +430,6 @@ namespace Detector_Tools
                     if (nRead != 0)
                     {
                         tempStream.Write(tempBuff, 0, nRead);
-                        nP = nP + nRead;
                     }
                 }
                 while (nRead > 0);
@@ -450,7 +441,6 @@ namespace Detector_Tools
                 nRetVal = tempBytes.Length;
                 if (tempBytes.Length > maxBytes)
                 {
-                    nRetVal = tempBytes.Length;
                     return nRetVal;
                 }
 
@@ -510,15 +500,8 @@ namespace Detector_Tools
                 for (int i = 0; i < 100; i++)
                 {
                     System.Threading.Thread.Sleep(20);
-				try
-				{
-					Decypher.Read(clearBytes, 0, cipherBytes.Length);
-                        i = 100;
-				}
-                    catch (Exception e)
-                    {
-                        throw;
-                    }
+                    Decypher.Read(clearBytes, 0, cipherBytes.Length);
+                    i = 100;
 				}
 				
 
@@ -559,7 +542,6 @@ namespace Detector_Tools
 							ref byte[] buff,
 							string Password)
 			{
-				int r = 0;  
 				System.IO.FileStream fs = null;
 				try
 				{
@@ -601,7 +583,7 @@ namespace Detector_Tools
 					if (fs != null)
 						fs.Close();
                     FileEncryption.HandleException("DecryptFile", ex);
-					return(r);
+					return 0;
 				}
 			} // end of DecryptFile
 
@@ -609,14 +591,9 @@ namespace Detector_Tools
 			
         public static void HandleException(string moduleName, Exception e)
         {
-            string strEx = "General Exception occured.";
-
             try
             {
                 ErrorLogger.LogEx(e, moduleName);
-
-                if (e.Message != "") strEx = e.Message;
-                else if (e.InnerException != null && e.InnerException.Message != "") strEx = e.InnerException.Message;
             }
             catch
             {
