@@ -69,7 +69,7 @@ namespace WebServices
             }
             catch (Exception e)
             {
-                answer = "<soap:Fault><faultcode>soap:Server</faultcode><faultstring>" + SecurityElement(e.Message) + "</faultstring><detail /></soap:Fault>";
+                answer = "<soap:Fault><faultcode>soap:Server</faultcode><faultstring>" + Escape(e.Message) + "</faultstring><detail /></soap:Fault>";
                 context.Response.StatusCode = 500;
             }
             byte[] body = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"" + SoapNs
@@ -79,7 +79,7 @@ namespace WebServices
             context.Response.Close();
         }
 
-        private static string SecurityElement(string text)
+        private static string Escape(string text)
         {
             return System.Security.SecurityElement.Escape(text);
         }
@@ -93,7 +93,7 @@ namespace WebServices
                 if (v.Value == null)
                     sb.Append("<" + v.Key + " xsi:nil=\"true\" />");
                 else
-                    sb.Append("<" + v.Key + ">" + SecurityElement(Text(v.Value)) + "</" + v.Key + ">");
+                    sb.Append("<" + v.Key + ">" + Escape(Text(v.Value)) + "</" + v.Key + ">");
             }
             return sb.Append("</" + op + "Response>").ToString();
         }
@@ -129,7 +129,7 @@ namespace WebServices
             return File.ReadAllLines(DataFile("databases.csv")).Select(l => l.Split(',')).FirstOrDefault(f => f[0] == type);
         }
 
-        private List<KeyValuePair<string, object>> Answer(string op, Dictionary<string, string> a)
+        private List<KeyValuePair<string, object>> Answer(string op, Dictionary<string, string> args)
         {
             switch (op)
             {
@@ -137,35 +137,35 @@ namespace WebServices
                     return Values(op, File.ReadAllText(DataFile("ServiceVersion.txt")).Trim());
                 case "GetGarmevikSoftwareVersions":
                     string held = File.ReadAllText(DataFile("software", "versions.csv")).Trim();
-                    return Values(op, held == a["strCSVVersions"] ? "Current" : "Update", "strCSVVersions", held);
+                    return Values(op, held == args["strCSVVersions"] ? "Current" : "Update", "strCSVVersions", held);
                 case "GetGarmevikSoftwareFiles":
-                    return Values(op, "Success", "byteEncFile", File.ReadAllBytes(DataFile("software", a["bFileType"] + "_" + a["bMajor"] + ".bin")));
+                    return Values(op, "Success", "byteEncFile", File.ReadAllBytes(DataFile("software", args["bFileType"] + "_" + args["bMajor"] + ".bin")));
                 case "GetGarmevikSoftwareDirectory":
-                    return Values(op, "Success", "baEncData", File.ReadAllBytes(DataFile("software", a["bFileType"] + "_" + a["bMajor"] + "_" + a["nSection"] + ".bin")));
+                    return Values(op, "Success", "baEncData", File.ReadAllBytes(DataFile("software", args["bFileType"] + "_" + args["bMajor"] + "_" + args["nSection"] + ".bin")));
                 case "GetAssembledSoftwareFile":
-                    return Values(op, "Success", "byteFile", File.ReadAllBytes(DataFile("assembled", a["strDeviceName"] + ".bin")));
+                    return Values(op, "Success", "byteFile", File.ReadAllBytes(DataFile("assembled", args["strDeviceName"] + ".bin")));
                 case "GetDatabaseFile":
-                    string[] db = Database(a["nDBValidationType"]) ?? throw new ArgumentException("No database of type " + a["nDBValidationType"]);
+                    string[] db = Database(args["nDBValidationType"]) ?? throw new ArgumentException("No database of type " + args["nDBValidationType"]);
                     return Values(op, "Success", "byteEncFile", File.ReadAllBytes(DataFile("databases", db[0] + ".bin")), "strEncCurrentDBDate", db[2]);
                 case "GetDatabaseRMQFile":
-                    return Values(op, "Success", "byteEncFile", File.ReadAllBytes(DataFile("rmq", a["nDBType"] + ".bin")));
+                    return Values(op, "Success", "byteEncFile", File.ReadAllBytes(DataFile("rmq", args["nDBType"] + ".bin")));
                 case "GetDatabaseRMQFileVersion":
-                    return Values(op, "Success", "strEncVersion", File.ReadAllText(DataFile("rmq", a["nDBType"] + ".version")).Trim());
+                    return Values(op, "Success", "strEncVersion", File.ReadAllText(DataFile("rmq", args["nDBType"] + ".version")).Trim());
                 case "UpdateVersions":
                     lock (versions)
                     {
-                        versions[a["strEncSerialNum"] + "|" + a["strEncVersionType"]] = a["strEncVersion"];
+                        versions[args["strEncSerialNum"] + "|" + args["strEncVersionType"]] = args["strEncVersion"];
                         return Values(op, "Success", "nRecords", versions.Count);
                     }
                 case "ValidateSerialNumber":
                     // A licence check: this stand-in never validates a serial number.
-                    string[] validated = Database(a["nDBType"]);
-                    return Values(op, "Not Validated,0," + (validated == null ? "Unknown" : validated[1]), "nDBType", int.Parse(a["nDBType"]));
+                    string[] validated = Database(args["nDBType"]);
+                    return Values(op, "Not Validated,0," + (validated == null ? "Unknown" : validated[1]), "nDBType", int.Parse(args["nDBType"]));
                 case "CheckForUpdates":
-                    string newest = File.ReadAllText(DataFile("updates", a["strProgram"] + ".version")).Trim();
-                    return Values(op, newest, "blCurrent", new Version(a["strVersion"]) >= new Version(newest));
+                    string newest = File.ReadAllText(DataFile("updates", args["strProgram"] + ".version")).Trim();
+                    return Values(op, newest, "blCurrent", new Version(args["strVersion"]) >= new Version(newest));
                 case "GetUpdates":
-                    return Values(op, "Success", "baEncZip", File.ReadAllBytes(DataFile("updates", a["strProgram"] + ".zip")));
+                    return Values(op, "Success", "baEncZip", File.ReadAllBytes(DataFile("updates", args["strProgram"] + ".zip")));
             }
             throw new NotSupportedException("Unknown operation " + op);
         }
