@@ -363,12 +363,8 @@ namespace Detector_Tools
 
 				byte[] clearBytes = new byte[cipherBytes.Length];
 
-                for (int i = 0; i < 100; i ++)
-                {
-                    System.Threading.Thread.Sleep(20);
-                    Decypher.Read(clearBytes, 0, cipherBytes.Length);
-                    i = 100;
-                }
+                System.Threading.Thread.Sleep(20);
+                Decypher.Read(clearBytes, 0, cipherBytes.Length);
                
 
 				byte[] tempBytes = new byte[CustomStrings.GetArrayLengthWithNoEnd(clearBytes)];
@@ -497,12 +493,8 @@ namespace Detector_Tools
 
 				byte[] clearBytes = new byte[cipherBytes.Length];
 
-                for (int i = 0; i < 100; i++)
-                {
-                    System.Threading.Thread.Sleep(20);
-                    Decypher.Read(clearBytes, 0, cipherBytes.Length);
-                    i = 100;
-				}
+                System.Threading.Thread.Sleep(20);
+                Decypher.Read(clearBytes, 0, cipherBytes.Length);
 				
 
 				byte[] tempBytes = new byte[CustomStrings.GetArrayLengthWithNoEnd(clearBytes)];
